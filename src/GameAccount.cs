@@ -119,7 +119,7 @@ public class GameAccount
         _displayName = PlayerPrefs.GetString("act_disname_" + Index);
         Uin = PlayerPrefs.GetString("act_name_" + Index);
         Email = PlayerPrefs.GetString("act_email_" + Index);
-        AccountName = Email;
+        AccountName = PlayerPrefs.GetString("act_account_" + Index);
         _password = PlayerPrefs.GetString("act_pw_" + Index);
         Binded = PlayerPrefs.GetInt("act_binded_" + Index) > 0;
         Temp = PlayerPrefs.GetInt("act_temp_" + Index) > 0;
@@ -146,6 +146,7 @@ public class GameAccount
         PlayerPrefs.SetString("act_disname_" + Index, _displayName);
         PlayerPrefs.SetString("act_name_" + Index, Uin);
         PlayerPrefs.SetString("act_email_" + Index, Email);
+        PlayerPrefs.SetString("act_account_" + Index, AccountName);
         PlayerPrefs.SetString("act_pw_" + Index, _password);
         PlayerPrefs.SetInt("act_binded_" + Index, Binded ? 1 : 0);
         PlayerPrefs.SetInt("act_temp_" + Index, Temp ? 1 : 0);

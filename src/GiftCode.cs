@@ -17,6 +17,11 @@ public class GiftCode : MonoBehaviour
     {
         if (ui.Opened)
         {
+            GameSettingModule.Instance.refreshCodeHandler += new GameSettingModule.RefreshCodeHandler(CodeSuccess);
+        }
+        else
+        {
+            GameSettingModule.Instance.refreshCodeHandler -= new GameSettingModule.RefreshCodeHandler(CodeSuccess);
         }
 
     }

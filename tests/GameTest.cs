@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using Assets.Core;
+using Assets.GameLogic.GameModules.DungeonModule;
+using Assets.GameLogic.GameModules.GameOnlineModule;
+using Assets.GameLogic.GameModules.MainCityModule;
+using Assets.GameLogic.GameStates;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts with fresh static state, its own player prefs and a new game
+/// server.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+
+    protected GameTest()
+    {
+        RemoteGameServer.Instance = new RemoteGameServer();
+    }
+
+    /// <summary>Starts (or restarts) the game through the host, as a player would.</summary>
+    protected void Start()
+    {
+        StateManager.Instance = new StateManager();
+        LoginState.bShowAccountLogin = false;
+        MainCityModule.Instance = null;
+        DungeonModule.Instance = null;
+        UICamera.hoveredObject = null;
+        Host.Boot(Prefs);
+    }
+
+    protected static string Run(string command) { return Host.Run(command); }
+
+    protected static GameOnlineManager Online { get { return GameOnlineManager.Instance; } }
+
+    protected static string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
+
+    public void Dispose()
+    {
+        Engine.Reset(Prefs);
+        File.Delete(Prefs);
+    }
+}
