@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Assets.Core.PAL;
 using Assets.GameLogic.GameModules.GameOnlineModule;
 
 /// <summary>
@@ -25,6 +26,7 @@ public class LoginSub_AccountList : MonoBehaviour
 	{
 		GameAccount account = GameOnlineManager.Instance.AccountManager.GetAccountByName(name);
 		if (account == null) return;
+		PlatformAbstractLayer.Instance.GetGameAccount(ref account);
 		GameOnlineManager.Instance.AccountManager.CurrentAccount = account;
 		LoginUI.Instance.SetUIState(LoginUI.LoginUIState.Login);
 	}

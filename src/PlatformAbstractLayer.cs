@@ -18,12 +18,14 @@ namespace Assets.Core.PAL
             Instance = this;
         }
 
-        /// <summary>The SDK's say on the account loaded at start: a temp account is a guest
-        /// sign-in.</summary>
+        /// <summary>The SDK's say on a stored account: a temp account is a guest sign-in, and
+        /// one with a remembered password is signed in.</summary>
         public void GetGameAccount(ref GameAccount account)
         {
             if (account.Temp)
                 account.nType = TaiwanSDK.GuestType;
+            else if (!string.IsNullOrEmpty(account.Password))
+                account.nType = TaiwanSDK.SelsatixType;
         }
 
         /// <summary>Shows that panel of the login screen and hides the others.</summary>

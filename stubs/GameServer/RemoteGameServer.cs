@@ -53,9 +53,9 @@ public class RemoteGameServer
     /// an error code (0: success), a message and the role's id and attributes.</summary>
     public void LoginRole(int serverId, string account, string ticket, Action<int, string, Role> answer)
     {
-        if (string.IsNullOrEmpty(account) || string.IsNullOrEmpty(ticket))
+        if (string.IsNullOrEmpty(account))
         {
-            Answer(() => answer(1, "ticket invalid", null));
+            Answer(() => answer(1, "no such account", null));
             return;
         }
         Role role = GetRole(serverId, account);
