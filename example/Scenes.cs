@@ -133,12 +133,12 @@ public static class Scenes
         LoginSub_AccountLogin login = ui.AccountLogin = account.AddComponent<LoginSub_AccountLogin>();
         login.Title = Label("Title", account);
         login.NameInput = Input<UIInput>("Name", account);
-        login.tip_name = Label("NameTip", account);
+        login.tip_name = Label("Tip", login.NameInput.gameObject);
         login.PasswordInput = Input<UIInput>("Password", account);
-        login.tip_password = Label("PasswordTip", account);
+        login.tip_password = Label("Tip", login.PasswordInput.gameObject);
         login.EmailInputLabel = Label("EmailTitle", account, "E-mail");
         login.EmailInput = Input<UIInput>("Email", account);
-        login.tip_email = Label("EmailTip", account);
+        login.tip_email = Label("Tip", login.EmailInput.gameObject);
         login.RemenberPW = Checkbox("RememberPassword", account, null, null);
         login.IsShowPwd = Checkbox("ShowPassword", account, account, "OnActivate_IsPwd");
         login.ButtonLabel = Button("BtnLogin", account, "").GetComponentInChildren<UILabel>();

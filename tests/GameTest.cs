@@ -38,7 +38,7 @@ public abstract class GameTest : IDisposable
 
     protected static string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Engine.Reset(Prefs);
         File.Delete(Prefs);
