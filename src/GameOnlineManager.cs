@@ -36,6 +36,7 @@ namespace Assets.GameLogic.GameModules.GameOnlineModule
                 account.New = false;
                 AccountManager.Save();
                 CharacterManager.Instance.SetMasterPlayer(new Player(role.Attributes));
+                GameSettingModule.GameSettingModule.Instance.LoadFromServer();
                 new MainCityModule.MainCityModule();
                 SceneManager.Instance.LoadLevelScene("maincity", false);
             });

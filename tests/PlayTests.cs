@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.GameLogic.GameModules.CharacterModule;
+using Assets.GameLogic.GameModules.GameOnlineModule;
+using Assets.GameLogic.GameModules.MainCityModule;
+using Xunit;
+
+public class PlayTests : GameTest
+{
+    public PlayTests()
+    {
+        Start();
+    }
+
+    /// <summary>Starts the game on the current server and answers the main city's screen.</summary>
+    protected static string Play()
+    {
+        Assert.Contains("LoginUI/State/Text: \"Entering the game\"", Run("send LoginUI/Main OnStartClick"));
+        return Run("screen");
+    }
+
+    protected static string Answer(string target, string method, string button)
+    {
+        Assert.Contains("MsgBox/BtnYes", Run("send " + target + " " + method));
+        return Run("send Boot/MsgCenter/MsgBox " + button);
+    }
+
+    [Fact]
+    public void PlayEntersTheMainCityAndRemembersTheServer()
+    {
+        Assert.Contains("MainUI", Play());
+        GameAccount guest = Online.AccountManager.CurrentAccount;
+        Assert.Equal(2, guest.RecentServer);
+        Assert.False(guest.New);
+        Assert.Equal(11u, CharacterManager.Instance.MasterPlayer().GetAttribute(CProto.CONSTANT.Version));
+        Assert.NotNull(MainCityModule.Instance);
+
+        Run("send MainUI ToggleUIBlock Setting");
+        Answer("MainUI/Setting", "OnLogOut", "OnYes");
+        Assert.Contains("ServerList/Recent/Name: \"Azure Dragon\"", Run("send LoginUI/Main OnChangeServer"));
+        Start();
+        Assert.Contains("Main/Server: \"[Recent] Server 2", Host.Screen(false));
+    }
+
+    [Fact]
+    public void LoginStateDotsCycleEachSecond()
+    {
+        LoginUI.Instance.LoginState.ShowState("Entering");
+        Assert.Contains("State/Text: \"Entering\"", Run("wait 0.5"));
+        Assert.Contains("State/Text: \"Entering.\"", Run("wait 1"));
+        Assert.Contains("State/Text: \"Entering..\"", Run("wait 1"));
+    }
+
+    [Fact]
+    public void StartNeedsAnOpenServer()
+    {
+        Online.ServerManager.SetCurrentServer((GameServer)null);
+        Assert.Contains("MsgBox/Text: \"No server is chosen.\"", Run("send LoginUI/Main OnStartClick"));
+        Online.ServerManager.SetCurrentServer(Online.ServerManager.GetServer(3));
+        string closed = Run("send LoginUI/Main OnStartClick");
+        Assert.Contains("Warning: \"This server is closed.\"", closed);
+        Assert.Contains("LoginUI/Main/Server", Run("wait 0.1"));
+    }
+
+    [Fact]
+    public void RefusedRoleLoginWarnsAndShowsTheLoginPanel()
+    {
+        Online.AccountManager.CurrentAccount = new GameAccount { nType = 1 };
+        string screen = Run("send LoginUI/Main OnStartClick");
+        Assert.Contains("Warning: \"no such account\"", screen);
+        Assert.Contains("LoginUI/Main/Server", screen);
+    }
+
+    [Fact]
+    public void LogoutAsksThenTracksAndReturnsToLogin()
+    {
+        Play();
+        Run("send MainUI ToggleUIBlock Setting");
+        Assert.Contains("MainUI/Setting", Answer("MainUI/Setting", "OnLogOut", "OnNo"));
+        var log = new StringWriter();
+        Console.SetOut(log);
+        string screen = Answer("MainUI/Setting", "OnLogOut", "OnYes");
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.Contains("track logout id= server=s2", log.ToString());
+        Assert.Contains("LoginUI/Main/Welcome", screen);
+        Assert.Null(CharacterManager.Instance.MasterPlayer());
+
+        Play();
+        Run("send MainUI ToggleUIBlock Setting");
+        Host.Find("MainUI/Setting").SendMessage("OnGameExit", new UIMsgBox.Result { ResultID = UIMsgBox.ResultID.YES });
+        Assert.Contains("LoginUI/Main", Run("wait 0.1"));
+    }
+
+    [Fact]
+    public void RemoveRoleDeletesItUnlessInAGang()
+    {
+        Play();
+        uint first = (uint)Online.AccountManager.CurrentAccount.RecentRole;
+        Run("send MainUI ToggleUIBlock Setting");
+        CharacterManager.Instance.SetMasterPlayer(new Player(new Dictionary<int, uint> { { CProto.CONSTANT.LIFEATT_GANG_ID, 5 } }));
+        string gang = Run("send MainUI/Setting OnRemoveRole");
+        Assert.Contains("Warning: \"A role in a legion", gang);
+        Assert.DoesNotContain("MsgBox", gang);
+
+        CharacterManager.Instance.SetMasterPlayer(new Player(new Dictionary<int, uint>()));
+        Assert.Contains("MsgBox/Text: \"Remove this role?", Run("send MainUI/Setting OnRemoveRole"));
+        Run("send Boot/MsgCenter/MsgBox OnYes");
+        Assert.Contains("LoginUI/Main", Run("wait 0.1"));
+        Play();
+        Assert.NotEqual(first, (uint)Online.AccountManager.CurrentAccount.RecentRole);
+    }
+}
