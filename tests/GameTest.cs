@@ -34,6 +34,29 @@ public abstract class GameTest : IDisposable
 
     protected static string Run(string command) { return Host.Run(command); }
 
+    /// <summary>Starts the game on the current server and answers the main city's screen.</summary>
+    protected static string Play()
+    {
+        Assert.Contains("LoginUI/State/Text: \"Entering the game\"", Run("send LoginUI/Main OnStartClick"));
+        return Run("screen");
+    }
+
+    protected static string Answer(string target, string method, string button)
+    {
+        Assert.Contains("MsgBox/BtnYes", Run("send " + target + " " + method));
+        return Run("send Boot/MsgCenter/MsgBox " + button);
+    }
+
+    /// <summary>What the game logs while the action runs.</summary>
+    protected static string Log(Action action)
+    {
+        var log = new StringWriter();
+        Console.SetOut(log);
+        action();
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        return log.ToString();
+    }
+
     protected static GameOnlineManager Online { get { return GameOnlineManager.Instance; } }
 
     protected static string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }

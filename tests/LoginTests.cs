@@ -117,6 +117,31 @@ public class LoginTests : GameTest
     }
 
     [Fact]
+    public void GuestBindsAnAccountFromSetting()
+    {
+        Play();
+        Run("send MainUI ToggleUIBlock Setting");
+        string panel = Run("send MainUI/Setting onBindAccount");
+        Assert.Contains("AccountLogin/Title: \"Register\"", panel);
+        Assert.DoesNotContain("BtnSwitch", panel);
+        Assert.DoesNotContain("BtnFacebook", panel);
+        LoginUI.Instance.SetUIState(LoginUI.LoginUIState.ServerList);
+        Assert.Contains("AccountLogin/Title", Run("wait 0.1"));
+
+        Run("set LoginUI/AccountLogin/RememberPassword 1");
+        Assert.Contains("Main/Welcome: \"Welcome, player1\"", Submit("player1", "secret1", "p1@example.com"));
+        GameAccount bound = Online.AccountManager.GameAccounts[0];
+        Assert.Equal("player1", bound.AccountName);
+        Assert.Equal(2, bound.RecentServer);
+        Assert.Single(Online.AccountManager.GameAccounts);
+
+        Play();
+        Run("send MainUI ToggleUIBlock Setting");
+        Run("send MainUI/Setting onBindAccount");
+        Assert.Contains("LoginUI/Main", Run("send LoginUI/AccountLogin OnClose"));
+    }
+
+    [Fact]
     public void DeviceAccountRegistersThenSignsIn()
     {
         var device = new GameAccount { AccountName = "device1", Password = "pw" };
@@ -139,14 +164,14 @@ public class LoginTests : GameTest
         closed.Stop();
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
         var device = new GameAccount { AccountName = "device1", Password = "pw" };
-        var log = new System.IO.StringWriter();
-        Console.SetOut(log);
-        device.RegisterAccount();
-        device.Update();
-        Assert.Equal(GameAccount.NetState.Registering, device.State);
-        device.Update();
-        Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-        Assert.Contains("Registering ip:", log.ToString());
+        string log = Log(() =>
+        {
+            device.RegisterAccount();
+            device.Update();
+            Assert.Equal(GameAccount.NetState.Registering, device.State);
+            device.Update();
+        });
+        Assert.Contains("Registering ip:", log);
         Assert.Equal(GameAccount.NetState.Done, device.State);
         Assert.Equal(GameAccount.NetResult.NetError, device.LastResult);
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Assets.GameLogic.GameModules.CharacterModule;
 using Assets.GameLogic.GameModules.GameOnlineModule;
 using Assets.GameLogic.GameModules.MainCityModule;
@@ -11,19 +10,6 @@ public class PlayTests : GameTest
     public PlayTests()
     {
         Start();
-    }
-
-    /// <summary>Starts the game on the current server and answers the main city's screen.</summary>
-    protected static string Play()
-    {
-        Assert.Contains("LoginUI/State/Text: \"Entering the game\"", Run("send LoginUI/Main OnStartClick"));
-        return Run("screen");
-    }
-
-    protected static string Answer(string target, string method, string button)
-    {
-        Assert.Contains("MsgBox/BtnYes", Run("send " + target + " " + method));
-        return Run("send Boot/MsgCenter/MsgBox " + button);
     }
 
     [Fact]
@@ -78,11 +64,8 @@ public class PlayTests : GameTest
         Play();
         Run("send MainUI ToggleUIBlock Setting");
         Assert.Contains("MainUI/Setting", Answer("MainUI/Setting", "OnLogOut", "OnNo"));
-        var log = new StringWriter();
-        Console.SetOut(log);
-        string screen = Answer("MainUI/Setting", "OnLogOut", "OnYes");
-        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-        Assert.Contains("track logout id= server=s2", log.ToString());
+        string screen = null;
+        Assert.Contains("track logout id= server=s2", Log(() => screen = Answer("MainUI/Setting", "OnLogOut", "OnYes")));
         Assert.Contains("LoginUI/Main/Welcome", screen);
         Assert.Null(CharacterManager.Instance.MasterPlayer());
 
