@@ -171,6 +171,7 @@ public static class Scenes
     {
         GameObject root = Make("MainUI", null, false);
         root.AddComponent<MainUI>();
+        Label("Title", root, "Main city");
 
         GameObject setting = Make("Setting", root, false);
         setting.AddComponent<UIBlock>();

@@ -416,6 +416,7 @@ public class GameSettingView : MonoBehaviour
         // OnMsgBoxResult is shared by the logout and remove-role prompts, and this flag is what
         // tells it which action was confirmed.
         _isLogOut = true;
+        _isRemoveRole = false;
     }
 
     void OnGameExit(UIMsgBox.Result result)
@@ -458,6 +459,7 @@ public class GameSettingView : MonoBehaviour
                 UIMsgCenter.MsgBox(Localization.GetString("setting_removerolehint"), UIMsgBox.ButtonType.YESNO, gameObject, null);
                 // The deletion itself only happens in OnMsgBoxResult when the player answers YES.
                 _isRemoveRole = true;
+                _isLogOut = false;
             }
         }
     }

@@ -87,8 +87,10 @@ public class PlayTests : GameTest
         Assert.DoesNotContain("MsgBox", gang);
 
         CharacterManager.Instance.SetMasterPlayer(new Player(new Dictionary<int, uint>()));
+        Answer("MainUI/Setting", "OnLogOut", "OnNo");
         Assert.Contains("MsgBox/Text: \"Remove this role?", Run("send MainUI/Setting OnRemoveRole"));
         Run("send Boot/MsgCenter/MsgBox OnYes");
+        Assert.Null(RemoteGameServer.Instance.GetRole(2, Online.AccountManager.CurrentAccount.AccountName));
         Assert.Contains("LoginUI/Main", Run("wait 0.1"));
         Play();
         Assert.NotEqual(first, (uint)Online.AccountManager.CurrentAccount.RecentRole);

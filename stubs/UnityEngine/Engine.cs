@@ -21,8 +21,6 @@ namespace UnityEngine
         /// <summary>Builds the objects of the named scene; the host sets it.</summary>
         public static Action<string> SceneLoader;
 
-        public static string LoadedLevel { get; private set; }
-
         public static IEnumerable<GameObject> Roots { get { return roots.ToList(); } }
 
         /// <summary>Runs one frame: a pending scene load, then Start and Update of every live
@@ -35,7 +33,6 @@ namespace UnityEngine
                 pendingLevel = null;
                 foreach (GameObject go in roots.ToList())
                     if (!go.keep) go.DestroyNow();
-                LoadedLevel = level;
                 SceneLoader?.Invoke(level);
             }
             Time.deltaTime = deltaTime;
@@ -54,7 +51,6 @@ namespace UnityEngine
             foreach (GameObject go in roots.ToList()) go.DestroyNow();
             roots.Clear();
             pendingLevel = null;
-            LoadedLevel = null;
             keysUp.Clear();
             Time.realtimeSinceStartup = 0;
             QualitySettings.level = 0;

@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return o != null; }
-
         public static void Destroy(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
