@@ -18,14 +18,12 @@ namespace Assets.Core.PAL
             Instance = this;
         }
 
-        /// <summary>The SDK's say on a stored account: a temp account is a guest sign-in, and
-        /// one with a remembered password is signed in.</summary>
+        /// <summary>The SDK's say on a stored account: a temp account is a guest sign-in; any
+        /// other keeps no sign-in until it signs in through the account panel.</summary>
         public void GetGameAccount(ref GameAccount account)
         {
             if (account.Temp)
                 account.nType = TaiwanSDK.GuestType;
-            else if (!string.IsNullOrEmpty(account.Password))
-                account.nType = TaiwanSDK.SelsatixType;
         }
 
         /// <summary>Shows that panel of the login screen and hides the others.</summary>

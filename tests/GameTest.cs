@@ -32,6 +32,17 @@ public abstract class GameTest : IDisposable
         Host.Boot(Prefs);
     }
 
+    /// <summary>Restarts the game with these accounts saved, as an earlier run leaves them.</summary>
+    protected void StartWithSaved(params string[] names)
+    {
+        Engine.Reset(Prefs);
+        for (int i = 0; i < names.Length; ++i)
+            new GameAccount { Index = i, AccountName = names[i], Uin = names[i] }.SaveToPrefs();
+        PlayerPrefs.SetInt("act_count", names.Length);
+        PlayerPrefs.Save();
+        Start();
+    }
+
     protected static string Run(string command) { return Host.Run(command); }
 
     /// <summary>Starts the game on the current server and answers the main city's screen.</summary>

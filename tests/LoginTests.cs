@@ -22,11 +22,11 @@ public class LoginTests : GameTest
         base.Dispose();
     }
 
-    /// <summary>Makes an account with no sign-in current, then opens the account panel with Start.</summary>
-    private static string OpenPanel(bool register)
+    /// <summary>Restarts with a saved account, which has no sign-in, then opens the account panel
+    /// with Start.</summary>
+    private string OpenPanel(bool register)
     {
-        Online.AccountManager.CurrentAccount = new GameAccount();
-        Assert.Contains("Welcome: \"Not signed in", Run("send LoginUI/Main OnChangeServer") + Run("send LoginUI/ServerList OnClose"));
+        StartWithSaved("saved1");
         string panel = Run("send LoginUI/Main OnStartClick");
         return register ? Run("send LoginUI/AccountLogin OnSwichLogin") : panel;
     }
@@ -40,7 +40,7 @@ public class LoginTests : GameTest
     }
 
     [Fact]
-    public void RegisterThenSignInFromTheAccountPanel()
+    public void RegisteredAccountSignsInAgainAfterRestart()
     {
         string register = OpenPanel(true);
         Assert.Contains("AccountLogin/Title: \"Register\"", register);
@@ -48,9 +48,13 @@ public class LoginTests : GameTest
         Assert.Contains("AccountLogin/ShowPassword: [ ]", register);
         Run("set LoginUI/AccountLogin/Password secret1");
         Assert.Contains("Password/Label: \"secret1\"", Run("set LoginUI/AccountLogin/ShowPassword 1"));
+        Run("set LoginUI/AccountLogin/RememberPassword 1");
         Assert.Contains("Notice: \"Registered.\"", Submit("player1", "secret1", "p1@example.com"));
 
-        string login = OpenPanel(false);
+        Start();
+        Assert.Contains("Main/Welcome: \"Not signed in", Host.Screen(false));
+        Assert.Equal("player1", Online.AccountManager.CurrentAccount.AccountName);
+        string login = Run("send LoginUI/Main OnStartClick");
         Assert.Contains("AccountLogin/Title: \"Sign in\"", login);
         Assert.DoesNotContain("AccountLogin/Email", login);
         string wrong = Submit("player1", "secret2");
@@ -92,18 +96,6 @@ public class LoginTests : GameTest
         OpenPanel(true);
         Assert.Contains("Warning: \"" + warning + "\"", Submit(name, password, email));
         Assert.Equal(-1, Online.AccountManager.CurrentAccount.nType);
-    }
-
-    [Fact]
-    public void RememberedAccountIsCurrentAfterRestart()
-    {
-        OpenPanel(true);
-        Run("set LoginUI/AccountLogin/RememberPassword 1");
-        Submit("player1", "secret1", "p1@example.com");
-        Start();
-        Assert.Equal("player1", Online.AccountManager.CurrentAccount.AccountName);
-        Assert.Contains("Main/Welcome: \"Welcome, player1\"", Host.Screen(false));
-        Assert.Contains("AccountList/Grid/item0: \"player1\"", Run("send LoginUI/Main OnChangeAccount"));
     }
 
     [Fact]

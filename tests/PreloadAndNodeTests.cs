@@ -53,8 +53,7 @@ public class PreloadAndNodeTests : GameTest
     [Fact]
     public void SwitchButtonSwapsSpritesOnlyWhileEnabled()
     {
-        Start();
-        Online.AccountManager.CurrentAccount = new GameAccount();
+        StartWithSaved("player1");
         Run("send LoginUI/Main OnStartClick");
         SwitchButton button = Host.Find("LoginUI/AccountLogin/BtnFacebook").GetComponent<SwitchButton>();
         Assert.Equal("Facebook", button.text);

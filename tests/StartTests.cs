@@ -46,20 +46,17 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void AccountListChoosesASavedAccount()
+    public void AccountListChoosesASavedAccountThatMustSignIn()
     {
-        Start();
-        var saved = new GameAccount { AccountName = "player1", Uin = "player1", Password = "secret1" };
-        Online.AccountManager.CurrentAccount = saved;
-        Online.AccountManager.Save();
-        Online.AccountManager.CurrentAccount = new GameAccount { AccountName = "other" };
-
+        StartWithSaved("player1", "player2");
         string list = Run("send LoginUI/Main OnChangeAccount");
-        Assert.Contains("LoginUI/AccountList/Grid/item0: \"player1\"", list);
-        string chosen = Run("send LoginUI/AccountList OnSelectAccount player1");
-        Assert.Contains("LoginUI/Main/Welcome: \"Welcome, player1\"", chosen);
-        Assert.Same(saved, Online.AccountManager.CurrentAccount);
+        Assert.Contains("LoginUI/AccountList/Grid/item1: \"player2\"", list);
+        string chosen = Run("send LoginUI/AccountList OnSelectAccount player2");
+        Assert.Contains("LoginUI/Main/Welcome: \"Not signed in", chosen);
+        Assert.Equal("player2", Online.AccountManager.CurrentAccount.AccountName);
+        Assert.Contains("AccountLogin/Title: \"Sign in\"", Run("send LoginUI/Main OnStartClick"));
 
+        Run("send LoginUI/AccountLogin OnClose");
         Run("send LoginUI/Main OnChangeAccount");
         Assert.Contains("LoginUI/Main/Welcome", Run("send LoginUI/AccountList OnClose"));
     }

@@ -1,13 +1,15 @@
 // Stand-in for the sign-in server (not the real service): an HTTP server on loopback that keeps
-// accounts in memory. The game reaches it as its http proxy, so it answers any host's URL: with a
-// method parameter (login or reg) as the account URL, else as the Selsatix URL (email empty: sign
-// in; else register). Answers {"code":"0","message":"…","id":"…"}.
+// accounts in memory, and in the file given after the port so that they outlive a restart. The
+// game reaches it as its http proxy, so it answers any host's URL: with a method parameter
+// (login or reg) as the account URL, else as the Selsatix URL (email empty: sign in; else register).
+// Answers {"code":"0","message":"…","id":"…"}.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using System.Threading.Tasks;
 
 public class LoginServer
@@ -17,15 +19,25 @@ public class LoginServer
         public string Password, Email, Id;
     }
 
+    private static readonly JsonSerializerOptions Fields = new JsonSerializerOptions { IncludeFields = true };
     private readonly Dictionary<string, Account> _accounts = new Dictionary<string, Account>();
+    private readonly string _file;
     private int _nextId = 10001;
     private TcpListener _listener;
+
+    public LoginServer(string file = null)
+    {
+        _file = file;
+        if (file != null && File.Exists(file))
+            _accounts = JsonSerializer.Deserialize<Dictionary<string, Account>>(File.ReadAllText(file), Fields);
+        _nextId += _accounts.Count;
+    }
 
     public int Port { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
 
     public static void Main(string[] args)
     {
-        var server = new LoginServer();
+        var server = new LoginServer(args.Length > 1 ? args[1] : null);
         server.Start(args.Length > 0 ? int.Parse(args[0]) : 18080);
         Console.WriteLine("login server on 127.0.0.1:" + server.Port);
         Task.Delay(-1).Wait();
@@ -105,6 +117,8 @@ public class LoginServer
                     return Json("1", "EMAIL_Repeat", string.Empty);
             account = new Account { Password = password, Email = email, Id = (_nextId++).ToString() };
             _accounts[name] = account;
+            if (_file != null)
+                File.WriteAllText(_file, JsonSerializer.Serialize(_accounts, Fields));
             return Json("0", "OK", account.Id);
         }
     }
