@@ -147,7 +147,7 @@ public class GameAccount
         PlayerPrefs.SetString("act_name_" + Index, Uin);
         PlayerPrefs.SetString("act_email_" + Index, Email);
         PlayerPrefs.SetString("act_account_" + Index, AccountName);
-        PlayerPrefs.SetString("act_pw_" + Index, _password);
+        PlayerPrefs.SetString("act_pw_" + Index, string.Empty);
         PlayerPrefs.SetInt("act_binded_" + Index, Binded ? 1 : 0);
         PlayerPrefs.SetInt("act_temp_" + Index, Temp ? 1 : 0);
         PlayerPrefs.SetInt("act_svr_" + Index, RecentServer);
@@ -162,6 +162,10 @@ public class GameAccount
                     if (!bUseIP) {
                         bUseIP = true;
                         //fail, use ip try
+                        if (State == NetState.Logining) {
+                            www = new WWW(Assets.Core.ResMgr.UrlMgr.ReplaceDomainByIP(www.url, "203.0.113.94"));
+                            return;
+                        }
                         State = NetState.Registering;
                         var dic = new Dictionary<string, string>() {
                             { "method", "reg" },

@@ -131,9 +131,9 @@ public class GameAccountManager
         if (account1 == account2) { return 0; }
         if (account1 == null) { return 1; }
         if (account2 == null) { return -1; }
-        if (account2.Binded) { return 1; }
+        if (account2.Binded && !account1.Binded) { return 1; }
         if (!account1.Binded && account2.Temp) { return 1; }
-        if (account1.Binded) { return -1; }
+        if (account1.Binded && !account2.Binded) { return -1; }
         if (account1.Temp) { return -1; }
         if (account1 == Assets.Core.Module<Assets.GameLogic.GameModules.GameOnlineModule.GameOnlineManager>.Instance.AccountManager.RecentAccount) { return -1; }
         if (account2 == Assets.Core.Module<Assets.GameLogic.GameModules.GameOnlineModule.GameOnlineManager>.Instance.AccountManager.RecentAccount) { return 1; }

@@ -282,7 +282,7 @@ public class LoginSub_AccountLogin : MonoBehaviour
 		PasswordInput.label.text = string.Empty;
 		EmailInput.label.text = string.Empty;
 		
-		PasswordInput.label.password = false;
+		PasswordInput.label.password = true;
 		
 		Title.text =(Localization.GetString("login_login") );
 		SwichLabel.text = (Localization.GetString("login_newaccount") );
@@ -354,7 +354,8 @@ public class LoginSub_AccountLogin : MonoBehaviour
 				else
 				{
 					// In register mode an auth failure is shown with the duplicate-name message;
-					// the error text key is "login_error" plus the numeric result.
+					// in sign-in mode each failure shows its own. The error text key is
+					// "login_error" plus the numeric result.
 					if (_account.LastResult == GameAccount.NetResult.AuthFailed && _isRegister == true)
 					{
 						_account.LastResult = GameAccount.NetResult.RegisteDuplicated;
@@ -365,6 +366,8 @@ public class LoginSub_AccountLogin : MonoBehaviour
 						_account.LastResult = GameAccount.NetResult.RegisteEmailRepeat;
 						UIMsgCenter.Warning(Localization.GetString("login_error" + (int)_account.LastResult));
 					}
+					if (!_isRegister)
+						UIMsgCenter.Warning(Localization.GetString("login_error" + (int)_account.LastResult));
 				}
 			}
 		}

@@ -66,7 +66,7 @@ public class LoginSub_Main : MonoBehaviour
 		
 		ResetElementPosition();
 		// An nType of -1 means no platform sign-in yet; the welcome label's collider is enabled so
-		// it can be tapped.
+		// it can be tapped, and only then.
 		if (acc.nType == -1)
 		{
 			WelcomeInfo.enabled = true;
@@ -76,6 +76,7 @@ public class LoginSub_Main : MonoBehaviour
 		}
 		else
 		{
+			WelcomeInfo.GetComponent<BoxCollider>().enabled = false;
 			WelcomeInfo.text = string.Format(Localization.GetString("login_welcome"), acc.Temp ? Localization.GetString("login_guest") : acc.DisplayName);
 		}
 		

@@ -30,7 +30,8 @@ public class AccountTests : GameTest
 
         GameAccount loaded = Online.AccountManager.CurrentAccount;
         Assert.Equal("player1", loaded.AccountName);
-        Assert.Equal("secret1", loaded.Password);
+        Assert.Empty(loaded.Password);
+        Assert.DoesNotContain("secret1", System.IO.File.ReadAllText(Prefs));
         Assert.True(loaded.Binded);
         Assert.Equal(4, loaded.RecentServer);
         Assert.Equal(7, loaded.RecentRole);

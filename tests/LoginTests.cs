@@ -57,7 +57,9 @@ public class LoginTests : GameTest
         string login = Run("send LoginUI/Main OnStartClick");
         Assert.Contains("AccountLogin/Title: \"Sign in\"", login);
         Assert.DoesNotContain("AccountLogin/Email", login);
+        Assert.True(Host.Find("LoginUI/AccountLogin/Password/Label").GetComponent<UILabel>().password);
         string wrong = Submit("player1", "secret2");
+        Assert.Contains("Warning: \"Wrong account or password.\"", wrong);
         Assert.Contains("AccountLogin/Title", wrong);
         Assert.Equal(-1, Online.AccountManager.CurrentAccount.nType);
 
@@ -141,20 +143,29 @@ public class LoginTests : GameTest
         device.Update();
         Assert.Equal(GameAccount.NetResult.Success, device.LastResult);
         var again = new GameAccount { AccountName = "device1", Password = "pw" };
+        WebProxy server = (WebProxy)HttpClient.DefaultProxy;
+        HttpClient.DefaultProxy = ClosedProxy();
         again.LoginAccount();
+        HttpClient.DefaultProxy = server;
+        again.Update();
         again.Update();
         Assert.Equal(GameAccount.NetResult.Success, again.LastResult);
         Assert.Equal(1, again.nType);
     }
 
-    [Fact]
-    public void DeviceRegistrationRetriesByIpOnceThenFails()
+    private static WebProxy ClosedProxy()
     {
         var closed = new TcpListener(IPAddress.Loopback, 0);
         closed.Start();
         int port = ((IPEndPoint)closed.LocalEndpoint).Port;
         closed.Stop();
-        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+        return new WebProxy("http://127.0.0.1:" + port);
+    }
+
+    [Fact]
+    public void DeviceRegistrationRetriesByIpOnceThenFails()
+    {
+        HttpClient.DefaultProxy = ClosedProxy();
         var device = new GameAccount { AccountName = "device1", Password = "pw" };
         string log = Log(() =>
         {

@@ -152,9 +152,11 @@ namespace UnityEngine
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public string text { get; private set; }
+        public string url { get; private set; }
 
         public WWW(string url)
         {
+            this.url = url;
             try
             {
                 using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
