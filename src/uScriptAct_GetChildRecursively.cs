@@ -12,7 +12,7 @@ using Assets.Core.Helper;
 
 public class uScriptAct_GetChildRecursively : uScriptLogic
 {
-    private bool succss = false;
+    private bool success = false;
     public uScriptAct_GetChildRecursively()
     {
     }
@@ -20,9 +20,9 @@ public class uScriptAct_GetChildRecursively : uScriptLogic
     public Vector3 In(GameObject root,string name)
     {
         // Reset on every call so a failed lookup never reports the previous call's success.
-        succss = false;
+        success = false;
         // On failure the caller gets the zero vector, so check Success before using it.
-        Vector3 rr = new Vector3();
+        Vector3 position = new Vector3();
         FightBase fb = root.GetComponent<FightBase>();
         AnimationEventHandler aeh = null;
         if (fb != null)
@@ -42,18 +42,17 @@ public class uScriptAct_GetChildRecursively : uScriptLogic
         }
         if (ts != null)
         {
-            succss = true;
-            rr = ts.position;
+            success = true;
+            position = ts.position;
         }
-        return rr;
+        return position;
     }
 
     public bool Success
     {
         get
         {
-            bool value = true;
-            return succss == value;
+            return success;
         }
     }
 
@@ -61,7 +60,7 @@ public class uScriptAct_GetChildRecursively : uScriptLogic
     {
         get
         {
-            return !succss;
+            return !success;
         }
     }
 }
