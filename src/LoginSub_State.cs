@@ -8,15 +8,15 @@ public class LoginSub_State : MonoBehaviour
 {
 	public UILabel MsgLabel;
 	private string text;
-    private int _startScecond;
-	private static string[] surfix = new string[] { string.Empty, ".", "..", "..." };
+    private int _startSecond;
+	private static string[] suffixes = new string[] { string.Empty, ".", "..", "..." };
 
     void Update()
     {
 		// Whole seconds since ShowUI pick the suffix, so 7 seconds gives 7 % 4 = 3, which is
 		// "...".
-		int index = (int)Time.realtimeSinceStartup - _startScecond;
-		string state = text + surfix[index % surfix.Length];
+		int index = (int)Time.realtimeSinceStartup - _startSecond;
+		string state = text + suffixes[index % suffixes.Length];
         MsgLabel.text = state;
     }
 
@@ -24,7 +24,7 @@ public class LoginSub_State : MonoBehaviour
     {
 		if (gameObject.activeInHierarchy == show) return;
         gameObject.SetActiveRecursively(show);
-		_startScecond = (int)Time.realtimeSinceStartup;
+		_startSecond = (int)Time.realtimeSinceStartup;
     }
 	
 	/// <summary>
