@@ -532,14 +532,14 @@ public class GameSettingView : MonoBehaviour
         UIMsgCenter.Instance.MessageBox.BoxHideType = UIMsgBox.HideType.Manual;
         UIMsgBox.ButtonType type = UIMsgBox.ButtonType.YESNO;
         UIMsgCenter.Instance.MessageBox.Show(Localization.GetString("elmero_pushset_title"),
-        type, OnSwitchAcc, null, Localization.GetString("elmero_yes"), Localization.GetString("elmero_close"));
+        type, OnPushSetResult, null, Localization.GetString("elmero_yes"), Localization.GetString("elmero_close"));
     }
 
     /// <summary>
     /// The dialog's YES button is labelled "yes" and turns push notifications off. NO, labelled
     /// "close", keeps them on. The result is applied to the device and then saved.
     /// </summary>
-    void OnSwitchAcc(UIMsgBox.Result result)
+    void OnPushSetResult(UIMsgBox.Result result)
     {
         if (result.ResultID == UIMsgBox.ResultID.NO)
         {
