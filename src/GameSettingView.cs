@@ -148,9 +148,9 @@ public class GameSettingView : MonoBehaviour
 
         // The quality slider has three steps (0, 1, 2) and the value indexes
         // QualitySettings.names, so a stored value above 2 is clamped and written back.
-        if (_videoValue > 2)
+        if (_videoValue > (int)VideoQuality.High)
         {
-            _videoValue = 2;
+            _videoValue = (int)VideoQuality.High;
             GameSettingModule.Instance.VideoValue = _videoValue;
         }
 
