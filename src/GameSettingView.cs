@@ -191,10 +191,10 @@ public class GameSettingView : MonoBehaviour
         _regPhone = GameSettingModule.Instance.RegPhone;
 
         //BBS
-        UILabel bbsLable = BBS.GetComponentInChildren<UILabel>();
-        if (bbsLable != null)
+        UILabel bbsLabel = BBS.GetComponentInChildren<UILabel>();
+        if (bbsLabel != null)
         {
-            bbsLable.text = Localization.GetString("bbs_apple");
+            bbsLabel.text = Localization.GetString("bbs_apple");
         }
         BtnAccount.SetActiveRecursively(false);
         BtnPhone.SetActiveRecursively(false);
@@ -237,10 +237,10 @@ public class GameSettingView : MonoBehaviour
         BtnFeedBack.transform.localPosition = new Vector3(-238, 80, 0);
 
 
-        UILabel feedBackLable = BtnFeedBack.GetComponentInChildren<UILabel>();
-        if (feedBackLable != null)
+        UILabel feedBackLabel = BtnFeedBack.GetComponentInChildren<UILabel>();
+        if (feedBackLabel != null)
         {
-            feedBackLable.text = Localization.GetString("setting_feedback");
+            feedBackLabel.text = Localization.GetString("setting_feedback");
         }
 
         PP.SetActiveRecursively(false);
@@ -260,17 +260,17 @@ public class GameSettingView : MonoBehaviour
 
         //微信公众号
         BtnWechat.SetActiveRecursively(true);
-        UILabel wechatBtnLable = BtnWechat.GetComponentInChildren<UILabel>();
-        wechatBtnLable.text = Localization.GetString("setting_fans");
+        UILabel wechatBtnLabel = BtnWechat.GetComponentInChildren<UILabel>();
+        wechatBtnLabel.text = Localization.GetString("setting_fans");
         BtnWechat.transform.localPosition = new Vector3(80, 80, 0);
 
         if (GameOnlineManager.Instance.AccountManager.CurrentAccount.Temp)
         {
             BtnAccount.SetActiveRecursively(true);
-            UILabel bindAccountLable = BtnAccount.GetComponentInChildren<UILabel>();
-            if (bindAccountLable != null)
+            UILabel bindAccountLabel = BtnAccount.GetComponentInChildren<UILabel>();
+            if (bindAccountLabel != null)
             {
-                bindAccountLable.text = Localization.GetString("setting_bindaccount");
+                bindAccountLabel.text = Localization.GetString("setting_bindaccount");
                 BtnAccount.transform.localPosition = new Vector3(4, 80, 0);
             }
         }
@@ -508,7 +508,6 @@ public class GameSettingView : MonoBehaviour
     public void HintTips(string tips)
     {
         NotifyInfo info = new NotifyInfo();
-        info = new NotifyInfo();
         info.type = NotifyType._string;
         info.notifyString = tips;
         MessageModule.Instance.MessageMgr.addNotifyString(info);
@@ -530,9 +529,8 @@ public class GameSettingView : MonoBehaviour
     public void onPushSet()
     {
         UIMsgCenter.Instance.MessageBox.BoxHideType = UIMsgBox.HideType.Manual;
-        UIMsgBox.ButtonType type = UIMsgBox.ButtonType.YESNO;
         UIMsgCenter.Instance.MessageBox.Show(Localization.GetString("elmero_pushset_title"),
-        type, OnPushSetResult, null, Localization.GetString("elmero_yes"), Localization.GetString("elmero_close"));
+        UIMsgBox.ButtonType.YESNO, OnPushSetResult, null, Localization.GetString("elmero_yes"), Localization.GetString("elmero_close"));
     }
 
     /// <summary>
