@@ -11,7 +11,7 @@ using Assets.GameLogic.GameStates;
 /// </summary>
 public class LoginSub_AccountLogin : MonoBehaviour
 {
-#region Unity Mothed
+#region Unity Methods
 
 	public UIInput NameInput;
 	public UIInput PasswordInput;
@@ -143,7 +143,7 @@ public class LoginSub_AccountLogin : MonoBehaviour
 			tip_email.text = Localization.GetString("login_email_intro");
 			if (EmailInput.text.Length <= 0)
 			{
-				tip_email.text = Localization.GetString("login_email_intro");;
+				tip_email.text = Localization.GetString("login_email_intro");
 			}
 			else
 			{
@@ -192,10 +192,10 @@ public class LoginSub_AccountLogin : MonoBehaviour
 	}
 
 	/// <summary>
-	/// swichLogin false hides the link back to sign-in, so the player cannot leave registration
+	/// switchLogin false hides the link back to sign-in, so the player cannot leave registration
 	/// from here.
 	/// </summary>
-	public void ShowRegister(bool swichLogin = true)
+	public void ShowRegister(bool switchLogin = true)
 	{
 		_isRegister = true;
 		EmailInput.gameObject.SetActiveRecursively(true);
@@ -215,7 +215,7 @@ public class LoginSub_AccountLogin : MonoBehaviour
 		initTip();
 		
 		Title.text = (Localization.GetString("login_register") );
-		if( swichLogin )
+		if( switchLogin )
 		{
 			SwichLabel.text = (Localization.GetString("login_oldaccount") );
 			SwichLabel.gameObject.SetActiveRecursively(true);
@@ -363,7 +363,6 @@ public class LoginSub_AccountLogin : MonoBehaviour
 					}
 					if (_account.LastResult == GameAccount.NetResult.RegisteEmailRepeat && _isRegister == true)
 					{
-						_account.LastResult = GameAccount.NetResult.RegisteEmailRepeat;
 						UIMsgCenter.Warning(Localization.GetString("login_error" + (int)_account.LastResult));
 					}
 					if (!_isRegister)
@@ -465,7 +464,7 @@ public class LoginSub_AccountLogin : MonoBehaviour
 	{
 		ASCIIEncoding asciiEncoding = new ASCIIEncoding();
 		byte[] byteArray = asciiEncoding.GetBytes(EmailInput.label.text);
-		bool hasApper = false;
+		bool hasAt = false;
 		bool hasDot = false;
 		bool stateError =false;
 
@@ -484,11 +483,11 @@ public class LoginSub_AccountLogin : MonoBehaviour
 			}
 			if(byteArray[i] == 64)
 			{
-				if ( hasApper )
+				if ( hasAt )
 				{
 					stateError = true;
 				}
-				hasApper = true;
+				hasAt = true;
 			}
 			if(byteArray[i] == 46)
 			{
@@ -496,7 +495,7 @@ public class LoginSub_AccountLogin : MonoBehaviour
 			}
 		}
 
-		if( stateError || !hasApper || !hasDot )
+		if( stateError || !hasAt || !hasDot )
 		{
 			UIMsgCenter.Warning(Localization.GetString("login_name_notemail"));
 			return false;
