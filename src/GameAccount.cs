@@ -226,7 +226,7 @@ public class GameAccount
                         Debug.LogError("parse register result error.");
                     }
                 } else if (State == NetState.Logining) {
-                    //login response handless
+                    //login response handling
                     State = NetState.Done;
                     LastResult = NetResult.NetError;
 
@@ -275,10 +275,9 @@ public class GameAccount
 
         var logincode = DateTime.Now.ToFileTimeUtc().ToString();
 
-        string hash = "";
         string server = "jaguar_tmhx";
 
-        hash = Assets.Core.Helper.DRAVEVANHelper.Md5Sum(key + facid + logincode + server);
+        string hash = Assets.Core.Helper.DRAVEVANHelper.Md5Sum(key + facid + logincode + server);
 
         var dic = new Dictionary<string, string>() {
                         { "key1", key },
@@ -305,10 +304,9 @@ public class GameAccount
         string facid = "YOUR_FAC_ID";
 
         var logincode = DateTime.Now.ToFileTimeUtc().ToString();
-        string hash = "";
         string server = "jaguar_tmhx";
 
-        hash = Assets.Core.Helper.DRAVEVANHelper.Md5Sum(key + facid + logincode + server);
+        string hash = Assets.Core.Helper.DRAVEVANHelper.Md5Sum(key + facid + logincode + server);
 
         var dic = new Dictionary<string, string>() {
                         { "key1", key },
